@@ -472,6 +472,7 @@ namespace XmlViewerHPSFv2
 				wbo = new BrowserWindow(wbWrapper);
 				// Stored app-wide so the size, location and maximize handlers can notify it.
 				Application.Current.Properties["browserWindow"] = wbo;
+				csSettings.FileFound = true;
 
 				//navigate to the target web page
 				wbo.WebBrowser.Navigate(new Uri((string)Application.Current.Properties["topicID"]));
@@ -491,6 +492,7 @@ namespace XmlViewerHPSFv2
 
 					wbo = new BrowserWindow(wbWrapper);
 					Application.Current.Properties["browserWindow"] = wbo;
+					csSettings.FileFound = true;
 
 					//navigate to the html file
 					wbo.WebBrowser.Navigate(new System.Uri(htmlPath));

@@ -508,7 +508,7 @@ namespace XmlViewerHPSFv2
 		#region URL HTML
 		private bool isURL(string entry)
 		{
-			if (entry.ToLower().Contains("http://"))
+			if (entry.ToLower().Contains("http://") || entry.ToLower().Contains("https://"))
 			{
 				return true;
 			}
@@ -565,9 +565,15 @@ namespace XmlViewerHPSFv2
 			//adding the UTF8 parameter solves the character encodingissues between german and french
 			string htmlDoc = File.ReadAllText(path, System.Text.Encoding.UTF8);
 
-			//<title> text </title>
-			int lengthOfText = htmlDoc.IndexOf("</title>") - htmlDoc.IndexOf("<title>") - 7;
-			string title = htmlDoc.Substring(htmlDoc.IndexOf("<title>") + 7, lengthOfText);
+			//<title> text </title>, in any case; without one the topic ID is the title
+			int start = htmlDoc.IndexOf("<title>", StringComparison.OrdinalIgnoreCase);
+			int end = htmlDoc.IndexOf("</title>", StringComparison.OrdinalIgnoreCase);
+			if (start < 0 || end < start)
+			{
+				return (string)Application.Current.Properties["topicID"];
+			}
+			int lengthOfText = end - start - 7;
+			string title = htmlDoc.Substring(start + 7, lengthOfText);
 
 			return title;
 		}

@@ -404,8 +404,8 @@ namespace XmlViewerHPSFv2
 			MamlParser mp = MamlParser.contentList[MamlParser.contentList.Count - 1];
 
 			// The shared topic state is restored before the previous topic is re-rendered.
-			Application.Current.Properties["xmlDoc"] = (XmlDocument)mp.xmlDoc;
-			Application.Current.Properties["topicID"] = (string)mp._topicID;
+			Application.Current.Properties["xmlDoc"] = mp.xmlDoc;
+			Application.Current.Properties["topicID"] = mp._topicID;
 
 			mp.parseMAML(-1, this, mp.xmlDoc.DocumentElement);
 
